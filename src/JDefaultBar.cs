@@ -115,7 +115,7 @@ namespace JProgressBar
             if (this._Ctrl_lbStr.InvokeRequired)
             {
                 CloseFormHandler d = new CloseFormHandler(onCloseForm);
-                this.Invoke(d);
+                this._Ctrl_lbStr.Invoke(d);
             }
             else
             {
@@ -132,7 +132,7 @@ namespace JProgressBar
                 if (this._Ctrl_lbStr.InvokeRequired)
                 {
                     UpDateValueHandler d = new UpDateValueHandler(onUpdateValue);
-                    this.Invoke(d, new object[] { _total, _current, _str });
+                    this._Ctrl_lbStr.Invoke(d, new object[] { _total, _current, _str });
                 }
                 else
                 {

@@ -116,7 +116,7 @@ new Rectangle(((int)g.VisibleClipBounds.Width) / 3, (int)g.VisibleClipBounds.Hei
                 if (this._Ctrl_label.InvokeRequired)
                 {
                     UpDateValueHandler d = new UpDateValueHandler(onUpdateValue);
-                    this.Invoke(d, new object[] { _total, _current, _str });
+                    this._Ctrl_label.Invoke(d, new object[] { _total, _current, _str });
                 }
                 else
                 {
@@ -144,7 +144,7 @@ new Rectangle(((int)g.VisibleClipBounds.Width) / 3, (int)g.VisibleClipBounds.Hei
             if (_Ctrl_label.InvokeRequired)
             {
                 CloseFormHandler d = new CloseFormHandler(onCloseForm);
-                this.Invoke(d);
+                _Ctrl_label.Invoke(d);
             }
             else
             {

@@ -1,0 +1,140 @@
+using System;
+using System.Diagnostics;
+using System.Linq;
+using System.Reflection;
+using System.Threading;
+using System.Threading.Tasks;
+using System.Windows.Forms;
+using Xunit;
+
+namespace JProgressBar.Tests
+{
+    /// <summary>
+    /// The windows run on threads of their own. Each test waits for its window to show and for
+    /// its thread to end after the close, so that under Mono no two window threads overlap.
+    /// </summary>
+    public class ProgressWindowTests
+    {
+        class ClickedTestForm : ItsTestForm
+        {
+            public void UserClick()
+            {
+                OnMouseClick(new MouseEventArgs(MouseButtons.Left, 1, 10, 10, 0));
+            }
+        }
+
+        static void WaitUntil(Func<bool> condition)
+        {
+            Stopwatch watch = Stopwatch.StartNew();
+            while (!condition())
+            {
+                Assert.True(watch.Elapsed < TimeSpan.FromSeconds(30), "timed out");
+                Thread.Sleep(10);
+            }
+        }
+
+        static void StartAndWaitShown(Form window, Action start)
+        {
+            // Visible turns true before the handles are made; Shown is raised once they are.
+            ManualResetEvent shown = new ManualResetEvent(false);
+            window.Shown += (sender, e) => shown.Set();
+            start();
+            Assert.True(shown.WaitOne(TimeSpan.FromSeconds(30)), "the window was not shown");
+        }
+
+        static void WaitClosed(Type window)
+        {
+            // ShowDialog runs on the thread that FStart keeps in _thr; it ends when the window closes.
+            Thread windowThread = (Thread)window.GetField("_thr", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null);
+            Assert.True(windowThread.Join(TimeSpan.FromSeconds(30)), "the window did not close");
+        }
+
+        static T OnWindowThread<T>(Form form, Func<T> read)
+        {
+            return (T)form.Invoke(read);
+        }
+
+        [Fact]
+        public async Task ClickOnDemonstrationRunsRingToTheEndAndClosesIt()
+        {
+            JProgressPie shown = null;
+            Task watcher = Task.Run(() => WaitUntil(() =>
+                (shown = Application.OpenForms.OfType<JProgressPie>().FirstOrDefault(f => f.Visible)) != null));
+
+            new ClickedTestForm().UserClick();
+
+            await watcher;
+            WaitClosed(typeof(JProgressPie));
+            Assert.False(shown.Visible);
+            Assert.Equal("100%", shown.Controls["_Ctrl_label"].Text);
+        }
+
+        [Fact]
+        public void RingShowsPercentOfStepAndCloses()
+        {
+            JProgressPie pie = new JProgressPie();
+            StartAndWaitShown(pie, pie.FStart);
+
+            pie.FUpdateVal(8, 2, "step", 0);
+            Assert.Equal("25%", OnWindowThread(pie, () => pie.Controls["_Ctrl_label"].Text));
+
+            pie.FClose();
+            WaitClosed(typeof(JProgressPie));
+        }
+
+        [Fact]
+        public void BarShowsTextPercentAndValueAndCloses()
+        {
+            JDefaultBar bar = new JDefaultBar();
+            StartAndWaitShown(bar, bar.FStart);
+
+            bar.FUpdateVal(8, 2, "copying", 0);
+            ProgressBar pBar = (ProgressBar)bar.Controls["_Ctrl_pBar"];
+            Assert.Equal("copying", OnWindowThread(bar, () => bar.Controls["_Ctrl_lbStr"].Text));
+            Assert.Equal("25%", OnWindowThread(bar, () => bar.Controls["_Ctrl_lbPer"].Text));
+            Assert.Equal(8, OnWindowThread(bar, () => pBar.Maximum));
+            Assert.Equal(2, OnWindowThread(bar, () => pBar.Value));
+
+            bar.FClose();
+            WaitClosed(typeof(JDefaultBar));
+        }
+
+        [Fact]
+        public void ZeroTotalLeavesThePreviousPercent()
+        {
+            JProgressPie pie = new JProgressPie();
+            StartAndWaitShown(pie, pie.FStart);
+            pie.FUpdateVal(8, 2, "step", 0);
+            pie.FUpdateVal(0, 1, "step", 0);
+            Assert.Equal("25%", OnWindowThread(pie, () => pie.Controls["_Ctrl_label"].Text));
+            pie.FClose();
+            WaitClosed(typeof(JProgressPie));
+
+            JDefaultBar bar = new JDefaultBar();
+            StartAndWaitShown(bar, bar.FStart);
+            bar.FUpdateVal(8, 2, "step", 0);
+            bar.FUpdateVal(0, 1, "empty", 0);
+            Assert.Equal("25%", OnWindowThread(bar, () => bar.Controls["_Ctrl_lbPer"].Text));
+            // The status text is set before the division throws.
+            Assert.Equal("empty", OnWindowThread(bar, () => bar.Controls["_Ctrl_lbStr"].Text));
+            bar.FClose();
+            WaitClosed(typeof(JDefaultBar));
+        }
+
+        [Fact]
+        public void UpdateBeforeStartDoesNothing()
+        {
+            JProgressPie pie = new JProgressPie();
+            JDefaultBar bar = new JDefaultBar();
+            Stopwatch watch = Stopwatch.StartNew();
+
+            pie.FUpdateVal(8, 2, "step", 5000);
+            bar.FUpdateVal(8, 2, "step", 5000);
+
+            Assert.True(watch.Elapsed < TimeSpan.FromSeconds(5), "the sleep was not skipped");
+            Assert.Equal("label1", pie.Controls["_Ctrl_label"].Text);
+            Assert.Equal("00%", bar.Controls["_Ctrl_lbPer"].Text);
+            Assert.False(pie.Visible || bar.Visible);
+        }
+    }
+}
