@@ -3,7 +3,6 @@ using System.Diagnostics;
 using System.Linq;
 using System.Reflection;
 using System.Threading;
-using System.Threading.Tasks;
 using System.Windows.Forms;
 using Xunit;
 
@@ -20,16 +19,6 @@ namespace JProgressBar.Tests
             public void UserClick()
             {
                 OnMouseClick(new MouseEventArgs(MouseButtons.Left, 1, 10, 10, 0));
-            }
-        }
-
-        static void WaitUntil(Func<bool> condition)
-        {
-            Stopwatch watch = Stopwatch.StartNew();
-            while (!condition())
-            {
-                Assert.True(watch.Elapsed < TimeSpan.FromSeconds(30), "timed out");
-                Thread.Sleep(10);
             }
         }
 
@@ -55,15 +44,28 @@ namespace JProgressBar.Tests
         }
 
         [Fact]
-        public async Task ClickOnDemonstrationRunsRingToTheEndAndClosesIt()
+        public void ClickOnDemonstrationRunsRingToTheEndAndClosesIt()
         {
             JProgressPie shown = null;
-            Task watcher = Task.Run(() => WaitUntil(() =>
-                (shown = Application.OpenForms.OfType<JProgressPie>().FirstOrDefault(f => f.Visible)) != null));
+            Thread watcher = new Thread(() =>
+            {
+                Stopwatch watch = Stopwatch.StartNew();
+                while (shown == null && watch.Elapsed < TimeSpan.FromSeconds(30))
+                {
+                    // Mono adds and removes open forms under this lock.
+                    lock (Application.OpenForms)
+                    {
+                        shown = Application.OpenForms.OfType<JProgressPie>().FirstOrDefault(f => f.Visible);
+                    }
+                    Thread.Sleep(10);
+                }
+            });
+            watcher.Start();
 
             new ClickedTestForm().UserClick();
 
-            await watcher;
+            watcher.Join();
+            Assert.NotNull(shown);
             WaitClosed(typeof(JProgressPie));
             Assert.False(shown.Visible);
             Assert.Equal("100%", shown.Controls["_Ctrl_label"].Text);
