@@ -30,8 +30,10 @@ namespace JProgressBar
                 // fills as fast as it can repaint.
                 _pie.FUpdateVal(10000, i, "正在更新" + i.ToString(),0);
             }
-            // Closing ends ShowDialog on the window thread.
+            // Closing ends ShowDialog on the window thread; a closed modal form is not disposed
+            // by Close, so it is disposed here.
             _pie.FClose();
+            _pie.Dispose();
         }
 
         protected override void Dispose(bool disposing)

@@ -52,7 +52,11 @@ namespace JProgressBar
             onOpenForm += JDefaultBar_onOpenForm;
             onUpdateValue += JDefaultBar_onUpdateValue;
             onCloseForm += JDefaultBar_onClose;
+            // Returns once the window is visible, so updates and FClose go through Invoke.
+            ManualResetEventSlim visible = new ManualResetEventSlim();
+            VisibleChanged += delegate { visible.Set(); };
             _thr.Start();
+            visible.Wait();
         }
         /// <summary>    
         /// 启动线程    

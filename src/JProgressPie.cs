@@ -64,7 +64,12 @@ namespace JProgressBar
             onOpenForm += JProgressPie_onOpenForm;
             onUpdateValue += JProgressPie_onUpdateValue;
             onCloseForm += JProgressPie_onCloseForm;
+            // Returns once the window thread has made the window visible, so that updates and
+            // FClose reach it through Invoke and never touch it while its handles are made.
+            ManualResetEventSlim visible = new ManualResetEventSlim();
+            VisibleChanged += delegate { visible.Set(); };
             _thr.Start();
+            visible.Wait();
         }
 
         public void FUpdateVal(long _total, long _current, string _str, int _sleepmilliseconds)
@@ -96,13 +101,15 @@ namespace JProgressBar
             _YCentre = (int)g.VisibleClipBounds.Height / 2;
             // The outer slice starts at 270 degrees (top) and sweeps clockwise by fraction times
             // 360, so 0.25 gives a 90 degree quarter.
-            g.FillPie(new SolidBrush(Color.FromArgb(255, 229, 169, 107)),
+            using (SolidBrush ringBrush = new SolidBrush(Color.FromArgb(255, 229, 169, 107)))
+            g.FillPie(ringBrush,
 new Rectangle(0, 0, ((int)g.VisibleClipBounds.Width), (int)g.VisibleClipBounds.Height)
 , 270, (float)_AglPer * 360);
 
             // A back-colour slice of the same angle over the middle third hides the inner part of
             // the outer slice, leaving a ring.
-            g.FillPie(new SolidBrush(this.BackColor),
+            using (SolidBrush backBrush = new SolidBrush(this.BackColor))
+            g.FillPie(backBrush,
 new Rectangle(((int)g.VisibleClipBounds.Width) / 3, (int)g.VisibleClipBounds.Height / 3, ((int)g.VisibleClipBounds.Width) / 3, (int)g.VisibleClipBounds.Height / 3)
 , 270, (float)_AglPer * 360);
         }

@@ -9,8 +9,8 @@ using Xunit;
 namespace JProgressBar.Tests
 {
     /// <summary>
-    /// The windows run on threads of their own. Each test waits for its window to show and for
-    /// its thread to end after the close, so that under Mono no two window threads overlap.
+    /// The windows run on threads of their own. Each test waits for the window's thread to end
+    /// after the close, so that under Mono no two window threads overlap.
     /// </summary>
     public class ProgressWindowTests
     {
@@ -20,15 +20,6 @@ namespace JProgressBar.Tests
             {
                 OnMouseClick(new MouseEventArgs(MouseButtons.Left, 1, 10, 10, 0));
             }
-        }
-
-        static void StartAndWaitShown(Form window, Action start)
-        {
-            // Visible turns true before the handles are made; Shown is raised once they are.
-            ManualResetEvent shown = new ManualResetEvent(false);
-            window.Shown += (sender, e) => shown.Set();
-            start();
-            Assert.True(shown.WaitOne(TimeSpan.FromSeconds(30)), "the window was not shown");
         }
 
         static void WaitClosed(Type window)
@@ -47,6 +38,7 @@ namespace JProgressBar.Tests
         public void ClickOnDemonstrationRunsRingToTheEndAndClosesIt()
         {
             JProgressPie shown = null;
+            Control label = null;
             Thread watcher = new Thread(() =>
             {
                 Stopwatch watch = Stopwatch.StartNew();
@@ -57,6 +49,8 @@ namespace JProgressBar.Tests
                     {
                         shown = Application.OpenForms.OfType<JProgressPie>().FirstOrDefault(f => f.Visible);
                     }
+                    // The click disposes the ring once it has closed, and with it its controls.
+                    label = shown == null ? null : shown.Controls["_Ctrl_label"];
                     Thread.Sleep(10);
                 }
             });
@@ -68,19 +62,25 @@ namespace JProgressBar.Tests
             Assert.NotNull(shown);
             WaitClosed(typeof(JProgressPie));
             Assert.False(shown.Visible);
-            Assert.Equal("100%", shown.Controls["_Ctrl_label"].Text);
+            Assert.Equal("100%", label.Text);
         }
 
         [Fact]
         public void RingShowsPercentOfStepAndCloses()
         {
             JProgressPie pie = new JProgressPie();
-            StartAndWaitShown(pie, pie.FStart);
+            pie.FStart();
 
             pie.FUpdateVal(8, 2, "step", 0);
             Assert.Equal("25%", OnWindowThread(pie, () => pie.Controls["_Ctrl_label"].Text));
 
             pie.FClose();
+            WaitClosed(typeof(JProgressPie));
+
+            // Closed as soon as it is started, the window still opens and closes.
+            JProgressPie closedAtOnce = new JProgressPie();
+            closedAtOnce.FStart();
+            closedAtOnce.FClose();
             WaitClosed(typeof(JProgressPie));
         }
 
@@ -88,7 +88,7 @@ namespace JProgressBar.Tests
         public void BarShowsTextPercentAndValueAndCloses()
         {
             JDefaultBar bar = new JDefaultBar();
-            StartAndWaitShown(bar, bar.FStart);
+            bar.FStart();
 
             bar.FUpdateVal(8, 2, "copying", 0);
             ProgressBar pBar = (ProgressBar)bar.Controls["_Ctrl_pBar"];
@@ -105,7 +105,7 @@ namespace JProgressBar.Tests
         public void ZeroTotalLeavesThePreviousPercent()
         {
             JProgressPie pie = new JProgressPie();
-            StartAndWaitShown(pie, pie.FStart);
+            pie.FStart();
             pie.FUpdateVal(8, 2, "step", 0);
             pie.FUpdateVal(0, 1, "step", 0);
             Assert.Equal("25%", OnWindowThread(pie, () => pie.Controls["_Ctrl_label"].Text));
@@ -113,7 +113,7 @@ namespace JProgressBar.Tests
             WaitClosed(typeof(JProgressPie));
 
             JDefaultBar bar = new JDefaultBar();
-            StartAndWaitShown(bar, bar.FStart);
+            bar.FStart();
             bar.FUpdateVal(8, 2, "step", 0);
             bar.FUpdateVal(0, 1, "empty", 0);
             Assert.Equal("25%", OnWindowThread(bar, () => bar.Controls["_Ctrl_lbPer"].Text));
